@@ -147,7 +147,7 @@ namespace TorvaVia
                 // The buff kind is drawn from the values 0 to 8, so TeamSystemManager.EBuff needs
                 // at least nine members in that order.
                 newBuffArray[i].BuffEnum = (TeamSystemManager.EBuff)UnityEngine.Random.Range(0, 9);
-                // All is the last enum value and is excluded, so only a concrete class is picked.
+                // All is last and excluded, so a class or the team-wide Buff slot is picked.
                 newBuffArray[i].CharacterClass = (ECharacterClass)UnityEngine.Random.Range(0, (int)ECharacterClass.All);
                 newBuffArray[i].Value = RandomBuffValue(newBuffArray[i].BuffEnum, theRatio);
             }
@@ -322,6 +322,7 @@ namespace TorvaVia
             Archer,
             Mage,
             Priest,
+            Buff,
             All
         }
     }

@@ -22,6 +22,12 @@ namespace TorvaVia
             ((MainCam).transform.gameObject).GetComponent<BlurEffect>().enabled = true;
         }
 
+        // Use this for initialization
+        void Start()
+        {
+            Init();
+        }
+
         private void Init()
         {
             UIEventListener.Get(UIBtn_Level.gameObject).onClick = Btn_Level_OnClick;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using TorvaVia.DataManager;
+using static TorvaVia.DataManager;
 
 namespace TorvaVia
 {
