@@ -81,8 +81,8 @@ namespace TorvaVia
 
 			UIBtn_Change.gameObject.SetActive(bOpenChangeBtn);
 
-			// -1 means the unit is at the level cap.
-			int theCost = Game_Common.CharacterSystemManager.GetUpGradeCost(TeamUnitGO.GetComponent<CharacterPawn>().CharacterLevel);
+			// The price of the next level, as UpgradeCharacter charges it; -1 at the level cap.
+			int theCost = Game_Common.CharacterSystemManager.GetUpGradeCost(TeamUnitGO.GetComponent<CharacterPawn>().CharacterLevel + 1);
 			if(-1 == theCost)
 			{
 				UILabel_UpgradeCost.text = "Max";

@@ -30,7 +30,7 @@ namespace RAIN.Core
         /// </summary>
         public List<MemoryItem> Memory = new List<MemoryItem>();
 
-        public AI AI;
+        private AI ai;
 
         private List<RAINAction[]> tree;
         // Where the last tick stopped on RUNNING; -1 when no action is running.
@@ -47,14 +47,27 @@ namespace RAIN.Core
             Memory.Add(new MemoryItem { Name = theName, Value = theValue });
         }
 
+        /// <summary>
+        /// Made on first use, so a rig that was never woken (an inactive one) has its AI too.
+        /// </summary>
+        public AI AI
+        {
+            get
+            {
+                if (null == ai)
+                {
+                    ai = new AI(transform.parent.gameObject);
+                    foreach (MemoryItem item in Memory)
+                    {
+                        ai.WorkingMemory.SetItem<object>(item.Name, item.Value);
+                    }
+                }
+                return ai;
+            }
+        }
+
         void Awake()
         {
-            AI = new AI(transform.parent.gameObject);
-            foreach (MemoryItem item in Memory)
-            {
-                AI.WorkingMemory.SetItem<object>(item.Name, item.Value);
-            }
-
             tree = new List<RAINAction[]>();
             foreach (Sequence sequence in Sequences)
             {
