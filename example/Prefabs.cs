@@ -141,7 +141,8 @@ namespace TorvaVia.Example
 
             Weapon("Weapon_Sword", DamageBase.EDamageOperationType.Hurt, DamageBase.EDamageValueType.Physics, typeof(MeleeAttack));
             Weapon("Weapon_Bow", DamageBase.EDamageOperationType.Hurt, DamageBase.EDamageValueType.Physics, typeof(MoverBullet), typeof(Damage));
-            Weapon("Weapon_Staff", DamageBase.EDamageOperationType.Hurt, DamageBase.EDamageValueType.Magic, typeof(MoverMissile), typeof(Damage));
+            // Within the 3 to 6 that the data rolls for a Mage missile's DistanceLock, which a unit rebuilt from the bag keeps.
+            Weapon("Weapon_Staff", DamageBase.EDamageOperationType.Hurt, DamageBase.EDamageValueType.Magic, typeof(MoverMissile), typeof(Damage)).GetComponent<MoverMissile>().DistanceLock = 5;
             Weapon("Weapon_Wand", DamageBase.EDamageOperationType.Heal, DamageBase.EDamageValueType.Physics, typeof(RayShoot));
 
             foreach (string theName in new[] { "MAT_Char_0", "MAT_Char_1", "MAT_Weapon_0", "MAT_Weapon_1" })
@@ -205,8 +206,9 @@ namespace TorvaVia.Example
 
         /// <summary>
         /// A launcher whose inactive child is the missile it fires; the missile hurts or heals as given.
+        /// Gives back the missile.
         /// </summary>
-        private static void Weapon(string theName, DamageBase.EDamageOperationType theOperation, DamageBase.EDamageValueType theValue, params Type[] theMissileComponents)
+        private static GameObject Weapon(string theName, DamageBase.EDamageOperationType theOperation, DamageBase.EDamageValueType theValue, params Type[] theMissileComponents)
         {
             GameObject theGO = new GameObject(theName);
             theGO.AddComponent<MeshRenderer>();
@@ -226,20 +228,28 @@ namespace TorvaVia.Example
             theLauncher.bFixedOuter = true;
 
             Resources.Register("Weapon/" + theName, theGO);
+            return theMissile;
         }
 
         /// <summary>
-        /// One tile a ProD cell type, with the noise parts that PathNoise and WallNoise decorate.
+        /// One tile a ProD cell type, with the noise parts and the prop that PathNoise and WallNoise decorate
+        /// with; walls stop pawns.
         /// </summary>
         private static void Tiles()
         {
+            GameObject theProp = new GameObject("Prop");
+            theProp.AddComponent<MeshRenderer>();
+            Resources.Register(CellsPath + "Prop", theProp);
+
             GameObject theWall = new GameObject("Wall");
-            theWall.AddComponent<WallNoise>();
+            theWall.AddComponent<BoxCollider>();
+            theWall.AddComponent<WallNoise>().PropsArray = new[] { theProp };
             Resources.Register(CellsPath + "Wall", theWall);
 
             GameObject thePath = new GameObject("Path");
             PathNoise theNoise = thePath.AddComponent<PathNoise>();
             theNoise.NoiseMATArray = new[] { Make.Material("MAT_PathNoise") };
+            theNoise.PropsArray = new[] { theProp };
             for (int i = 0; i < 4; i++)
             {
                 Make.Add<MeshRenderer>(thePath, "Noise_" + i);

@@ -69,7 +69,7 @@ namespace TorvaVia.Tests
         }
 
         /// <summary>
-        /// Puts the leader just west of the Exit and walks it east onto the cell.
+        /// Puts the leader on a path cell beside the Exit and walks it onto the Exit along the corridor.
         /// </summary>
         private void WalkToExit()
         {
@@ -77,10 +77,34 @@ namespace TorvaVia.Tests
             {
                 if ("Exit" == theCell.type)
                 {
-                    GM.PlayerTeam[0].transform.position = new Vector3(theCell.x - 0.7f, 0.2f, theCell.y);
+                    foreach ((int theX, int theY, string theKey) in new[] { (-1, 0, "RightArrow"), (1, 0, "LeftArrow"), (0, -1, "UpArrow"), (0, 1, "DownArrow") })
+                    {
+                        Cell theBeside = GM.GetCurrentMap().GetCell(theCell.x + theX, theCell.y + theY);
+                        if (null != theBeside && "Path" == theBeside.type)
+                        {
+                            GM.PlayerTeam[0].transform.position = new Vector3(theCell.x + theX * 0.7f, 0.2f, theCell.y + theY * 0.7f);
+                            Run("hold " + theKey + " 6");
+                            return;
+                        }
+                    }
                 }
             }
-            Run("hold RightArrow 6");
+        }
+
+        /// <summary>
+        /// The centre of a path cell 1.5 to 2.5 away from thePos, where a pawn stands clear of walls.
+        /// </summary>
+        private static Vector3 PathCellNear(Vector3 thePos)
+        {
+            foreach (Cell theCell in GM.GetCurrentMap().cellsOnMap)
+            {
+                Vector3 theCentre = new Vector3(theCell.x, thePos.y, theCell.y);
+                if ("Path" == theCell.type && Vector3.Distance(theCentre, thePos) >= 1.5f && Vector3.Distance(theCentre, thePos) <= 2.5f)
+                {
+                    return theCentre;
+                }
+            }
+            return thePos;
         }
 
         /// <summary>
@@ -192,7 +216,7 @@ namespace TorvaVia.Tests
             Assert.Null(Memory(theM, "MonsterAI").GetItem<GameObject>("ActionTargetGO"));
 
             GameObject theLeader = GM.PlayerTeam[0];
-            theLeader.transform.position = theM.transform.position + new Vector3(2, 0, 0);
+            theLeader.transform.position = PathCellNear(theM.transform.position);
             float theHP = Pawn(theLeader).Property.Health;
             Run("frames 60");
             Assert.Same(theLeader, Memory(theM, "MonsterAI").GetItem<GameObject>("ActionTargetGO"));

@@ -146,7 +146,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job31_DungeonDecoration_NoiseOnPathAndWallTiles()
+        public void Job31_DungeonDecoration_NoiseAndPropsOnPathAndWallTiles()
         {
             Load("Test");
             Run("frames 1");
@@ -168,7 +168,9 @@ namespace TorvaVia.Tests
             int theNoisyWalls = 0;
             foreach (WallNoise theWall in theWalls)
             {
-                List<Transform> theTops = Enumerable.Range(0, theWall.transform.childCount).Select(i => theWall.transform.GetChild(i)).ToList();
+                List<Transform> theTops = Enumerable.Range(0, theWall.transform.childCount).Select(i => theWall.transform.GetChild(i)).Where(t => "NoiseTopGO(Clone)" == t.name).ToList();
+                Assert.All(Enumerable.Range(0, theWall.transform.childCount).Select(i => theWall.transform.GetChild(i)).Where(t => "Prop(Clone)" == t.name),
+                    t => Assert.InRange(t.localPosition.y, 0f, 0.167f));
                 theNoisyWalls += theTops.Count > 0 ? 1 : 0;
                 Assert.InRange(theTops.Count, 0, 4);
                 Assert.All(theTops, t => Assert.InRange(t.localPosition.y, 0.438f, 0.55f));
@@ -178,6 +180,12 @@ namespace TorvaVia.Tests
 
             Assert.True(theNoisyPaths > thePaths.Count / 10 && theNoisyPaths < thePaths.Count, "path noise on " + theNoisyPaths);
             Assert.True(theNoisyWalls > theWalls.Count / 10 && theNoisyWalls < theWalls.Count, "wall noise on " + theNoisyWalls);
+
+            // About one in ten of a tile's four spots gets a prop: under a path's noise part, on a wall itself.
+            List<GameObject> theProps = Runner.SceneObjects.Where(g => "Prop(Clone)" == g.name).ToList();
+            Assert.Contains(theProps, g => null != g.transform.parent.parent && null != g.transform.parent.parent.GetComponent<PathNoise>());
+            Assert.Contains(theProps, g => null != g.transform.parent.GetComponent<WallNoise>());
+            Assert.True(theProps.Count < (thePaths.Count + theWalls.Count) * 4 / 5, "props: " + theProps.Count);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for ProD: Address, a cell position on a map, equal by value.
+// Stand-in for ProD: Address, a cell position on a map.
 namespace ProD
 {
     public class Address
@@ -10,31 +10,6 @@ namespace ProD
         {
             this.x = x;
             this.y = y;
-        }
-
-        public override bool Equals(object obj)
-        {
-            Address other = obj as Address;
-            return null != (object)other && x == other.x && y == other.y;
-        }
-
-        public override int GetHashCode()
-        {
-            return x * 31 + y;
-        }
-
-        public static bool operator ==(Address a, Address b)
-        {
-            if (null == (object)a)
-            {
-                return null == (object)b;
-            }
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Address a, Address b)
-        {
-            return !(a == b);
         }
     }
 }

@@ -51,7 +51,6 @@ namespace RAIN.Core
         public Vector3 Position
         {
             get { return body.transform.position; }
-            set { body.transform.position = value; }
         }
 
         /// <summary>
@@ -59,7 +58,6 @@ namespace RAIN.Core
         /// </summary>
         public Vector3 Orientation
         {
-            get { return body.transform.eulerAngles; }
             set { body.transform.eulerAngles = value; }
         }
     }

@@ -22,11 +22,6 @@ namespace UnityEngine.Advertisements
             return true;
         }
 
-        public static bool IsReady(string zoneId)
-        {
-            return true;
-        }
-
         public static void Show(string zoneId, ShowOptions options)
         {
             options.resultCallback(ShowResult.Finished);

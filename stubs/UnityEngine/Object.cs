@@ -89,11 +89,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? ((Component)target).gameObject;
@@ -115,10 +110,6 @@ namespace UnityEngine
         internal bool activeSelfValue = true;
         internal bool isAsset;
         internal bool keepOnLoad;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -185,18 +176,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
         }
 
         public T GetComponentInChildren<T>()
@@ -294,11 +273,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return ownerObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return ownerObject.GetComponent(type);
         }
 
         public T GetComponentInChildren<T>()

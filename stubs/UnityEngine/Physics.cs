@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Collider, CharacterController, ControllerColliderHit and Physics (spheres only, no rigid bodies).
+// Stand-in for the Unity engine: Collider, BoxCollider, CharacterController, ControllerColliderHit and Physics (spheres, and boxes that stop controllers; no rigid bodies).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,24 +10,60 @@ namespace UnityEngine
 
         internal bool Touches(Vector3 center, float reach)
         {
-            return enabled && gameObject.IsLive && gameObject.activeInHierarchy
-                && Vector3.Distance(center, transform.position) <= reach + radius;
+            return enabled && gameObject.IsLive && gameObject.activeInHierarchy && Distance(center) <= reach;
+        }
+
+        // How far the point lies outside the collider.
+        internal virtual float Distance(Vector3 point)
+        {
+            return Vector3.Distance(point, transform.position) - radius;
+        }
+    }
+
+    // A unit box, as a dungeon tile is, standing as a column: only x and z count.
+    public class BoxCollider : Collider
+    {
+        internal override float Distance(Vector3 point)
+        {
+            float dx = Mathf.Max(System.Math.Abs(point.x - transform.position.x) - 0.5f, 0f);
+            float dz = Mathf.Max(System.Math.Abs(point.z - transform.position.z) - 0.5f, 0f);
+            return new Vector3(dx, 0f, dz).magnitude;
         }
     }
 
     public class CharacterController : Collider
     {
-        // Moves, then sends OnControllerColliderHit to its own object for each other collider it overlaps.
+        // Moves along x, then along z, each part only if it takes the controller no deeper into a box,
+        // so it stops at walls and slides along them. Then sends OnControllerColliderHit to its own
+        // object for each other controller or sphere it overlaps.
         public void Move(Vector3 motion)
         {
-            transform.position = transform.position + motion;
+            foreach (Vector3 step in new[] { new Vector3(motion.x, motion.y, 0f), new Vector3(0f, 0f, motion.z) })
+            {
+                if (!Blocked(transform.position + step))
+                {
+                    transform.position = transform.position + step;
+                }
+            }
             foreach (Collider other in Physics.OverlapSphere(transform.position, radius))
             {
-                if (other.gameObject != gameObject)
+                if (other.gameObject != gameObject && !(other is BoxCollider))
                 {
                     gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { gameObject = other.gameObject, collider = other, controller = this });
                 }
             }
+        }
+
+        private bool Blocked(Vector3 to)
+        {
+            foreach (Collider other in Physics.OverlapSphere(to, radius))
+            {
+                if (other is BoxCollider && other.Distance(to) < other.Distance(transform.position))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 
