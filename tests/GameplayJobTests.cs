@@ -1,3 +1,4 @@
+using System.Linq;
 using ProD;
 using RAIN.Core;
 using Soomla.Store;
@@ -29,13 +30,17 @@ namespace TorvaVia.Tests
         }
 
         /// <summary>
-        /// Three Add units put in the team slots, then level 1-1 until it plays.
+        /// theMembers Add units put in the first team slots, then level 1-1 until it plays.
         /// </summary>
-        private void StartLevel()
+        private void StartLevel(int theMembers = 3)
         {
             StartGame();
-            Run("click UI Root/TestButtons/Btn_Add", "click UI Root/TestButtons/Btn_Add", "click UI Root/TestButtons/Btn_Add", "click UI Root/TestButtons/Btn_Team");
-            for (int i = 1; i <= 3; i++)
+            for (int i = 1; i <= theMembers; i++)
+            {
+                Run("click UI Root/TestButtons/Btn_Add");
+            }
+            Run("click UI Root/TestButtons/Btn_Team");
+            for (int i = 1; i <= theMembers; i++)
             {
                 Run("click UI Root/Panel_PlayerTeam/Slot_" + i, "click UI Root/Panel_Change/UIGrid_Bag/SVItem_ChangeUnit(Clone)[" + i + "]/Btn_Change");
             }
@@ -150,6 +155,20 @@ namespace TorvaVia.Tests
             int theRoom = theLevel.RoomMonsterrCount_Warrior + theLevel.RoomMonsterCount_Archer + theLevel.RoomMonsterCount_Mage + theLevel.RoomMonsterCount_Priest;
             Assert.Equal(theLevel.PathMonsterCount + theMap.Rooms.Count * theRoom, GM.MonsterGOList.Count);
             Assert.All(GM.MonsterGOList, m => Assert.True("Enemy" == m.tag && m.transform.Find("MonsterAI").gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void Job14_AnEmptyThirdSlotLeavesTwoPawnsAndTheLevelPlays()
+        {
+            StartLevel(2);
+            Assert.NotNull(GM.PlayerTeam[1]);
+            Assert.Null(GM.PlayerTeam[2]);
+            Assert.Equal(2, Runner.SceneObjects.Count(g => "PlayerTeam" == g.tag));
+            Assert.NotEmpty(GM.MonsterGOList);
+
+            Vector3 theStart = GM.PlayerTeam[0].transform.position;
+            Run("hold RightArrow 5");
+            Assert.NotEqual(theStart, GM.PlayerTeam[0].transform.position);
         }
 
         [Fact]

@@ -140,6 +140,28 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
+        public void Job04_TheLastPointOfAPageShowsClearedOnceTheNextStageOpens()
+        {
+            StartGame();
+            ServicePlayerData.UnLockLevel(0, 8, DataManager.ELevelDifficulty.Easy);
+            Game_Common.StageLevelsSystemManager.SelectedStageLevel(0, 8);
+            // As a won level 1-9 unlocks the next one.
+            Game_Common.StageLevelsSystemManager.UnLockNextLevel();
+            Run("click UI Root/Panel_Enter/UIBtn_Level");
+
+            string theScreen = Screen();
+            for (int i = 1; i <= 9; i++)
+            {
+                Assert.Contains("label: " + Levels + "Level_" + i + "/Label_Clear: Clear", theScreen);
+            }
+            Run("click UI Root/Panel_Levels/UIBtn_Right");
+            theScreen = Screen();
+            Assert.Contains("label: " + Levels + "Level_1/Label_LevelIndex: 2-1", theScreen);
+            Assert.DoesNotContain(Levels + "Level_1/Label_Clear", theScreen);
+            Assert.DoesNotContain(Levels + "Level_1/Sprite_Lock", theScreen);
+        }
+
+        [Fact]
         public void Job05_TeamPanelShowsMembers_FilledSlotOpensPageWithChange_EmptyOpensChangeList()
         {
             StartWithUnits(2);

@@ -129,8 +129,11 @@ namespace TorvaVia
             // Init Display
             for ( int i = 0; i < PlayerTeam.Length; i++ )
             {
-                PlayerTeam[ i ].GetComponent<CharacterPawn>( ).GameplayDisplayInit( );
-                PlayerTeam[ i ].GetComponent<CharacterPawn>( ).GameplayDataInit( );
+                if ( null != PlayerTeam[ i ] )
+                {
+                    PlayerTeam[ i ].GetComponent<CharacterPawn>( ).GameplayDisplayInit( );
+                    PlayerTeam[ i ].GetComponent<CharacterPawn>( ).GameplayDataInit( );
+                }
             }
 
             // Leader

@@ -54,16 +54,18 @@ namespace TorvaVia
         }
 
         /// <summary>
-        /// Point i can be started when level i is unlocked. It shows as cleared when level i + 1 is
-        /// unlocked, so unlocking index 2 marks point "1-2" cleared.
+        /// Point i can be started when level i is unlocked. It shows as cleared when the level after
+        /// it is unlocked, so unlocking index 2 marks point "1-2" cleared. For the last point of a
+        /// page that is the next stage's first level, as UnLockNextLevel unlocks it.
         /// </summary>
         public void InitLevelPanel(int theStageIndex)
         {
             for (int i = 0; i < UIGO_LevelPointArray.Length; i++)
             {
+                bool isLastPoint = i == UIGO_LevelPointArray.Length - 1;
                 SetLevelPoint(UIGO_LevelPointArray[i],
                               Game_Common.StageLevelsSystemManager.IfLevelUnLock(theStageIndex, i, DataManager.ELevelDifficulty.Easy),
-                              Game_Common.StageLevelsSystemManager.IfLevelUnLock(theStageIndex, i + 1, DataManager.ELevelDifficulty.Easy),
+                              Game_Common.StageLevelsSystemManager.IfLevelUnLock(isLastPoint ? theStageIndex + 1 : theStageIndex, isLastPoint ? 0 : i + 1, DataManager.ELevelDifficulty.Easy),
                               theStageIndex, i);
             }
 
