@@ -104,7 +104,8 @@ namespace TorvaVia.Tests
             foreach (Cell theCell in GM.GetCurrentMap().cellsOnMap)
             {
                 Vector3 theCentre = new Vector3(theCell.x, thePos.y, theCell.y);
-                if ("Path" == theCell.type && Vector3.Distance(theCentre, thePos) >= 1.5f && Vector3.Distance(theCentre, thePos) <= 2.5f)
+                float theDistance = Vector3.Distance(theCentre, thePos);
+                if ("Path" == theCell.type && theDistance >= 1.5f && theDistance <= 2.5f)
                 {
                     return theCentre;
                 }

@@ -168,9 +168,9 @@ namespace TorvaVia.Tests
             int theNoisyWalls = 0;
             foreach (WallNoise theWall in theWalls)
             {
-                List<Transform> theTops = Enumerable.Range(0, theWall.transform.childCount).Select(i => theWall.transform.GetChild(i)).Where(t => "NoiseTopGO(Clone)" == t.name).ToList();
-                Assert.All(Enumerable.Range(0, theWall.transform.childCount).Select(i => theWall.transform.GetChild(i)).Where(t => "Prop(Clone)" == t.name),
-                    t => Assert.InRange(t.localPosition.y, 0f, 0.167f));
+                List<Transform> theChildren = Enumerable.Range(0, theWall.transform.childCount).Select(i => theWall.transform.GetChild(i)).ToList();
+                List<Transform> theTops = theChildren.Where(t => "NoiseTopGO(Clone)" == t.name).ToList();
+                Assert.All(theChildren.Where(t => "Prop(Clone)" == t.name), t => Assert.InRange(t.localPosition.y, 0f, 0.167f));
                 theNoisyWalls += theTops.Count > 0 ? 1 : 0;
                 Assert.InRange(theTops.Count, 0, 4);
                 Assert.All(theTops, t => Assert.InRange(t.localPosition.y, 0.438f, 0.55f));
