@@ -25,15 +25,18 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void PopOnEmptyThrowsAndClearLeavesItUsable()
+        public void PopOnEmptyThrows_ContainsOnlyWhatWasPushed_ClearLeavesItUsable()
         {
             Heap<int> heap = new Heap<int>();
             Assert.Throws<IndexOutOfRangeException>(() => heap.Pop());
+            Assert.False(heap.Contains(0));
 
             heap.Push(4);
             heap.Push(8);
+            Assert.True(heap.Contains(8));
             heap.Clear();
             Assert.Throws<IndexOutOfRangeException>(() => heap.Pop());
+            Assert.False(heap.Contains(4));
 
             heap.Push(2);
             heap.Push(6);

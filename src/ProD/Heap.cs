@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace ProD
@@ -19,10 +20,10 @@ namespace ProD
 			_elements = new List<T>();
 			_elements.Add(default(T));
 		}
-		//whether the heap contains this element
+		//whether the heap contains this element; the placeholder in slot 0 is not searched
 		public bool Contains(T element)
 		{
-			return _elements.Contains(element);
+			return _elements.Skip(1).Contains(element);
 		}
 		//clear the entire heap
 		public void Clear()
