@@ -106,6 +106,21 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
+        public void WithoutAHUDRoot_HitLifeStealAndReturnStillApply_NoNumbers()
+        {
+            Object.DestroyImmediate(HUDRoot.go);
+            CharacterPawn theAttacker = Pawn(true, new CharacterPawn.CharacterProperty { Health = 100, AttackDamage = 30, LifeSteal = 10 });
+            CharacterPawn theVictim = Pawn(false, new CharacterPawn.CharacterProperty { Health = 50, Armor = 50, Return = 0.5f });
+
+            // 100 damage kills; steal 10, return 1.
+            Hit(theVictim, theAttacker, 120, new[] { "Enemy" }, (OT.Hurt, DT.Physics));
+            Run("frames 1");
+            Assert.False(theVictim.gameObject);
+            Assert.Equal(109f, theAttacker.Property.Health);
+            Assert.Empty(HUDText.Shown);
+        }
+
+        [Fact]
         public void Heal_AddsDamageAndAp_ClampedAtMaxHealth()
         {
             CharacterPawn theHealer = Pawn(true, new CharacterPawn.CharacterProperty { Health = 100, AttackPower = 5 });

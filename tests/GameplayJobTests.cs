@@ -308,6 +308,12 @@ namespace TorvaVia.Tests
             Assert.Equal(theM.transform.position, theFx.transform.position);
             Assert.InRange(Coins(), theLevel.MonsterCoinMin, theLevel.MonsterCoinMax - 1);
             Assert.Equal(theCount - 1, GM.MonsterGOList.Count);
+
+            // Hit again before it is gone at the end of the frame, it dies only once.
+            int theCoins = Coins();
+            Hit(theM, 100000);
+            Assert.Equal(theCoins, Coins());
+            Assert.Single(Runner.SceneObjects, go => "FX_CoinDrop(Clone)" == go.name);
         }
 
         [Fact]

@@ -155,6 +155,7 @@ namespace TorvaVia
         #region HUD
         public GameObject HUDPrefab;
         public event System.Action<GameObject> OnPawnDead;
+        private bool IsDead;
         private HUDText mText;
         /// <summary>
         /// 计时
@@ -196,8 +197,7 @@ namespace TorvaVia
         
         private void InitHUDText()
         {
-            // Without a HUD root mText stays null, and the later mText.Add calls in the damage and
-            // heal paths would then throw.
+            // Without a HUD root mText stays null, and the damage and heal paths show no numbers.
             if (HUDRoot.go == null)
             {
                 return;
@@ -253,7 +253,8 @@ namespace TorvaVia
                             thehealvalue = theD.Damage + GetCharacterProperty(theD.Owner, "AP") + Game_Common.TeamSystemManager.GetBuffValue(theD.Owner, TeamSystemManager.EBuff.CharacterProperty_AttackPower);
                             Property.Health += thehealvalue;
                             Property.Health = Property.Health <= MaxProperty.Health ? Property.Health : MaxProperty.Health;
-                            mText.Add(thehealvalue.ToString("0"), Color.green, 0);
+                            if (null != mText)
+                                mText.Add(thehealvalue.ToString("0"), Color.green, 0);
                             break;
                         case DamageBase.EDamageOperationType.Hurt:   //伤害
                             float thedamagevalue = 0;
@@ -293,7 +294,8 @@ namespace TorvaVia
                             {
                                 theTextColor = Color.red;
                             }
-                            mText.Add(((int)thedamagevalue).ToString("0"), theTextColor, 0);
+                            if (null != mText)
+                                mText.Add(((int)thedamagevalue).ToString("0"), theTextColor, 0);
                             if (null != theD.Owner)
                             {
                                 // The attacker calls ApplyReturn on itself with this pawn as the
@@ -328,7 +330,8 @@ namespace TorvaVia
             thet = thet > 1 ? thet : 1;
             Property.Health += thet;
             Property.Health = Property.Health <= MaxProperty.Health ? Property.Health : MaxProperty.Health;
-            mText.Add(thet.ToString("0"), Color.green, 0);
+            if (null != mText)
+                mText.Add(thet.ToString("0"), Color.green, 0);
         }
 
         /// <summary>
@@ -343,7 +346,8 @@ namespace TorvaVia
             thet = thet > 1 ? thet : 1;
             Property.Health += thet;
             Property.Health = Property.Health <= MaxProperty.Health ? Property.Health : MaxProperty.Health;
-            mText.Add(thet.ToString("0"), Color.green, 0);
+            if (null != mText)
+                mText.Add(thet.ToString("0"), Color.green, 0);
         }
 
         public void ApplyReturn(float theDamage, GameObject theActionGO)
@@ -359,7 +363,8 @@ namespace TorvaVia
             {
                 theTextColor = Color.red;
             }
-            mText.Add(thet.ToString("0"), theTextColor, 0);
+            if (null != mText)
+                mText.Add(thet.ToString("0"), theTextColor, 0);
             if (0.0f > Property.Health)
             {
                 // Reflected damage can kill the attacker inside the victim's ApplyDamage, which
@@ -411,6 +416,12 @@ namespace TorvaVia
         /// </summary>
         private void Dead()
         {
+            // A pawn hit again before it is destroyed at the end of the frame dies only once.
+            if (IsDead)
+            {
+                return;
+            }
+            IsDead = true;
             if (null != OnPawnDead)
             {
                 // Listeners are told before the object is destroyed, so they still get a live
