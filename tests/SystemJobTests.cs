@@ -40,6 +40,12 @@ namespace TorvaVia.Tests
             Assert.InRange(theDamage.Damage, 20, 30);
             Assert.Equal(new[] { "Enemy" }, theDamage.TargetTag);
             Assert.Same(theWL, theUnit.GetComponentInChildren<WeaponLauncher>());
+            // The missile template is an inactive child of the weapon and goes with the unit.
+            GameObject theTemplate = theWL.Missile;
+            Assert.False(theTemplate.activeSelf);
+            Object.Destroy(theUnit);
+            Run("frames 1");
+            Assert.False(theTemplate);
 
             // A monster Priest heals its own side.
             GameObject theMonster = Game_Common.MonsterSystemManager.GenerateMonsterUnit(CharacterSystemManager.ECharacterClass.Priest,
@@ -81,6 +87,9 @@ namespace TorvaVia.Tests
             Damage theDA = theWA.Missile.GetComponent<Damage>(), theDB = theWB.Missile.GetComponent<Damage>();
             Assert.Equal((theDA.Damage, theDA.Explosive, theDA.ExplosionRadius, theDA.TimeActive), (theDB.Damage, theDB.Explosive, theDB.ExplosionRadius, theDB.TimeActive));
             Assert.Equal(new[] { "Enemy" }, theDB.TargetTag);
+            Object.Destroy(theCopy);
+            Run("frames 1");
+            Assert.False(theDB);
         }
 
         [Fact]

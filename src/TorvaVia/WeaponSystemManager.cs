@@ -90,7 +90,7 @@ namespace TorvaVia
 			WeaponLauncher theWL = theGO.GetComponent<WeaponLauncher>();
 			// This must run before the Missile field is overwritten, because it clones the prefab
 			// that the field still points at.
-			GameObject theMissileGO = GetMissilePrefabInstance(theWL.Missile);
+			GameObject theMissileGO = GetMissilePrefabInstance(theWL.Missile, theGO);
 			MoverBullet theMB = null; 
 			MoverMissile theMM = null;
 			RayShoot theRS = null;
@@ -221,13 +221,14 @@ namespace TorvaVia
 		}
 
 		/// <summary>
-		/// The clone is parented under this manager's GameObject, so it stays in the scene and
-		/// follows this object's lifetime.
+		/// The clone is an inactive template parented under the weapon, so it does not run and
+		/// goes with the weapon; the launcher activates each shot.
 		/// </summary>
-		private GameObject GetMissilePrefabInstance(GameObject thePrefab)
+		private GameObject GetMissilePrefabInstance(GameObject thePrefab, GameObject theWeaponGO)
 		{
 			GameObject theGO = Object.Instantiate(thePrefab) as GameObject;
-			theGO.transform.parent = this.gameObject.transform;
+			theGO.SetActive(false);
+			theGO.transform.parent = theWeaponGO.transform;
 
 			return theGO;
 		}
@@ -239,7 +240,7 @@ namespace TorvaVia
 		private void GenerateWeaponProjectileAndDamageProperty(EWeaponType theWT, int theMaxScore, int theMinScore, GameObject theGO, string theTargetTag)
 		{
 			WeaponLauncher theWL = theGO.GetComponent<WeaponLauncher>();
-			GameObject theMissileGO = GetMissilePrefabInstance(theWL.Missile);
+			GameObject theMissileGO = GetMissilePrefabInstance(theWL.Missile, theGO);
 			MoverBullet theMB = null; 
 			MoverMissile theMM = null;
 			RayShoot theRS = null;
