@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 
 namespace ProD
 {
@@ -39,9 +38,7 @@ namespace ProD
 			int index = _elements.Count - 1;
 			while (index > 1)
 			{
-				// Integer division already floors, so index 5 gives parent 2 and index 4 gives
-				// parent 2.
-				int parent = (int)Mathf.Floor(index / 2);
+				int parent = index / 2;
 				// Ties also swap upward, so an equal element pushed later rises above the earlier
 				// one.
 				if (_elements[index].CompareTo(_elements[parent]) >= 0)

@@ -243,7 +243,7 @@ namespace TorvaVia
                     return false;
                 }
                 // The cost table is indexed by targetLv - 1, which is the current stored level.
-                int cost = Game_Common.DataManager.CharacterLvUpCostArray[(int)targetLv - 1];
+                int cost = Game_Common.DataManager.CharacterLvUpCostArray[targetLv - 1];
 
                 // Coins are taken before the new level is saved. If the save fails, the coins are
                 // already spent.
@@ -282,7 +282,7 @@ namespace TorvaVia
             }
             // targetLv is below the table length here, so the index is in range as long as the
             // stored level is not negative.
-            int cost = Game_Common.DataManager.CharacterLvUpCostArray[(int)targetLv - 1];
+            int cost = Game_Common.DataManager.CharacterLvUpCostArray[targetLv - 1];
 
             if (StoreInventory.GetItemBalance(QYStoreAssets.COIN_CURRENCY.ItemId) < cost)
             {

@@ -14,12 +14,12 @@ namespace TorvaVia
         /// </summary>
         private void OnEnable()
         {
-            ((MainCam).transform.gameObject).GetComponent<BlurEffect>().enabled = false;
+            MainCam.GetComponent<BlurEffect>().enabled = false;
         }
 
         private void OnDisable()
         {
-            ((MainCam).transform.gameObject).GetComponent<BlurEffect>().enabled = true;
+            MainCam.GetComponent<BlurEffect>().enabled = true;
         }
 
         // Use this for initialization

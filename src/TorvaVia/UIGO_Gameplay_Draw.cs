@@ -134,7 +134,7 @@ namespace TorvaVia
 
 				theGO.GetComponent<UIGO_Param>().ParamArray[0] = Str_Drawed;
 				theGO.transform.Find("Sprite").gameObject.SetActive(false);
-				ShowGO = Game_Common.TeamSystemManager.GenerateTeamUnit((CharacterSystemManager.ECharacterClass)(theResult), 1, Game_Common.StageLevelsSystemManager.GetSelectedLevelData().DrawBuffMaxCount, Game_Common.StageLevelsSystemManager.GetSelectedLevelData().DrawBuffMaxRatio, (TorvaVia.DataManager.EWeaponType)theResult, Game_Common.StageLevelsSystemManager.GetSelectedLevelData().DrawPowerMax_1, Game_Common.StageLevelsSystemManager.GetSelectedLevelData().DrawPowerMin_1);
+				ShowGO = Game_Common.TeamSystemManager.GenerateTeamUnit((CharacterSystemManager.ECharacterClass)theResult, 1, Game_Common.StageLevelsSystemManager.GetSelectedLevelData().DrawBuffMaxCount, Game_Common.StageLevelsSystemManager.GetSelectedLevelData().DrawBuffMaxRatio, (TorvaVia.DataManager.EWeaponType)theResult, Game_Common.StageLevelsSystemManager.GetSelectedLevelData().DrawPowerMax_1, Game_Common.StageLevelsSystemManager.GetSelectedLevelData().DrawPowerMin_1);
 
 				Game_Common.DBSystemManager.AddTeamUnitToBag(ShowGO);
 

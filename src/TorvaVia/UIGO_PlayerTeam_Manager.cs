@@ -102,7 +102,7 @@ namespace TorvaVia
 			// 根据ID，加载外形，设置外形
             long theID = long.Parse(UIGO_PlayerTeamArray[theTeamNO - 1].GetComponent<UIGO_Param>().ParamArray[1]);
 
-            if (theID != (-1))
+            if (theID != -1)
             {
                 // The old model is kept in tempGO so it can still be destroyed after its array
                 // slot is overwritten by the new one.
@@ -175,7 +175,7 @@ namespace TorvaVia
             // Set before either panel opens, so it already holds the tapped slot when they enable.
             SelectedTeamNO = int.Parse(theGO.GetComponent<UIGO_Param>().ParamArray[0]);
 
-            if (theID != (-1))
+            if (theID != -1)
             {
                 UIGO_TeamUnitPage_Manager.TeamUnitID = theID;
                 UIGO_TeamUnitPage_Manager.bOpenChangeBtn = true;
