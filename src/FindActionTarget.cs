@@ -25,8 +25,6 @@ public class FindActionTarget : RAINAction
         {
             if (TorvaVia.GameplayManager.instance.GameplayStateEnum == TorvaVia.GameplayManager.EGameplayeState.Playing)
             {
-                GameObject actionTargetGO = null;
-
                 string targetTag = ai.WorkingMemory.GetItem<string>("ActionTargetTag");
                 float radius = ai.WorkingMemory.GetItem<float>("ActionRadius");
 
@@ -42,8 +40,7 @@ public class FindActionTarget : RAINAction
                     // previous value.
                     if (targetTag == col.tag)
                     {
-                        actionTargetGO = col.gameObject;
-                        ai.WorkingMemory.SetItem<GameObject>("ActionTargetGO", actionTargetGO);
+                        ai.WorkingMemory.SetItem<GameObject>("ActionTargetGO", col.gameObject);
                         return RAINAction.ActionResult.SUCCESS;
                     }
                 }

@@ -41,9 +41,7 @@ public class MoveToTargetGO : RAINAction
     /// </summary>
     public Address GetAddress(Vector3 thePos)
     {
-        Address address =
-              new Address(Mathf.RoundToInt(thePos.x / Singleton<ProDManager>.Instance.tileSpacingX),Mathf.RoundToInt(thePos.z / Singleton<ProDManager>.Instance.tileSpacingY));
-        return address;
+        return new Address(Mathf.RoundToInt(thePos.x / Singleton<ProDManager>.Instance.tileSpacingX),Mathf.RoundToInt(thePos.z / Singleton<ProDManager>.Instance.tileSpacingY));
     }
 
     /// <summary>

@@ -70,8 +70,7 @@ namespace TorvaVia
 
             public static CharacterProperty operator+(CharacterProperty thePropertyA, CharacterProperty thePropertyB)
             {
-
-                CharacterProperty thePropertyResult = new CharacterProperty()
+                return new CharacterProperty()
                 {
                     Health = thePropertyA.Health + thePropertyB.Health,
                     HealthRegen = thePropertyA.HealthRegen + thePropertyB.HealthRegen,
@@ -84,8 +83,6 @@ namespace TorvaVia
                     LifeSteal = thePropertyA.LifeSteal + thePropertyB.LifeSteal,
                     SpellVamp = thePropertyA.SpellVamp + thePropertyB.SpellVamp,
                 };
- 
-                return thePropertyResult;
             }
             /// <summary>
             /// Each field is multiplied, including Health and the percentage stats such as
@@ -93,8 +90,7 @@ namespace TorvaVia
             /// </summary>
             public static CharacterProperty operator *(CharacterProperty thePropertyA, int theMultiple)
             {
-
-                CharacterProperty thePropertyResult = new CharacterProperty()
+                return new CharacterProperty()
                 {
                     Health = thePropertyA.Health * theMultiple,
                     HealthRegen = thePropertyA.HealthRegen * theMultiple,
@@ -107,8 +103,6 @@ namespace TorvaVia
                     LifeSteal = thePropertyA.LifeSteal * theMultiple,
                     SpellVamp = thePropertyA.SpellVamp * theMultiple,
                 };
-
-                return thePropertyResult;
             }
         }
         [System.Serializable]

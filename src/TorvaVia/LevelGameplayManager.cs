@@ -358,7 +358,7 @@ namespace TorvaVia
         {
             // The int Random.Range excludes the max, so a kill pays between MonsterCoinMin and
             // MonsterCoinMax - 1 coins.
-            GameObject tGO = ( GameObject )Instantiate( FxCoinDropPrefab , theGO.transform.position , Quaternion.Euler( new Vector3( -90 , 0 , 0 ) ) );
+            Instantiate( FxCoinDropPrefab , theGO.transform.position , Quaternion.Euler( new Vector3( -90 , 0 , 0 ) ) );
 
             // Get Coin
             Soomla.Store.StoreInventory.GiveItem( QYStoreAssets.COIN_CURRENCY.ItemId , Random.Range( Game_Common.StageLevelsSystemManager.GetSelectedLevelData( ).MonsterCoinMin , Game_Common.StageLevelsSystemManager.GetSelectedLevelData( ).MonsterCoinMax ) );

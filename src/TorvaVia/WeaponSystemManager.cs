@@ -96,7 +96,6 @@ namespace TorvaVia
 			RayShoot theRS = null;
 			MeleeAttack theMA = null;
 			Damage theD = null;
-			GameObject theResultGO = null;
 			
 			theWL.Missile = theMissileGO;
 			theMB = theMissileGO.GetComponent<MoverBullet>();
@@ -108,16 +107,12 @@ namespace TorvaVia
 			{
 				theRS.Range = (int)theTW.Range;
 				
-				theResultGO = theRS.gameObject;
-
 				theRS.Damage = (int)theTW.Damage;
 				theRS.TargetTag = new string[1];
 				theRS.TargetTag[0] = theTargetTag;
 			}
 			else if(null != theMA)
 			{
-				theResultGO = theMA.gameObject;
-
 				theMA.Damage = (int)theTW.Damage;
 				theMA.TargetTag = new string[1];
 				theMA.TargetTag[0] = theTargetTag;
@@ -146,8 +141,6 @@ namespace TorvaVia
 				// Unlike the random path, there is no null check here. A bullet or missile prefab
 				// without a Damage component throws.
 				theD = theMissileGO.GetComponent<Damage>();
-				theResultGO = theD.gameObject;
-				
 				theD.Damage = (int)theTW.Damage;
 				// Convert.ToBoolean treats any nonzero value as true.
 				theD.Explosive = System.Convert.ToBoolean(theTW.Explosive);
@@ -246,8 +239,6 @@ namespace TorvaVia
 			RayShoot theRS = null;
 			MeleeAttack theMA = null;
 			Damage theD = null;
-			ChainDamage theCD = null;
-			GameObject theResultGO = null;
 
 			theWL.Missile = theMissileGO;
 			theMB = theMissileGO.GetComponent<MoverBullet>();
@@ -259,16 +250,12 @@ namespace TorvaVia
 			{
 				theRS.Range = (int)RandomProjectilePropertyValue(theWT, EWeaponProjectileProperty.Range, theMaxScore, theMinScore);
 
-				theResultGO = theRS.gameObject;
-
 				theRS.Damage = (int)RandomDamagePropertyValue(theWT, EWeaponDamageProperty.Damage, theMaxScore, theMinScore);
 				theRS.TargetTag = new string[1];
 				theRS.TargetTag[0] = theTargetTag;
 			}
 			else if(null != theMA)
 			{
-				theResultGO = theMA.gameObject;
-
 				theMA.Damage = (int)RandomDamagePropertyValue(theWT, EWeaponDamageProperty.Damage, theMaxScore, theMinScore);
 				theMA.TargetTag = new string[1];
 				theMA.TargetTag[0] = theTargetTag;
@@ -302,8 +289,6 @@ namespace TorvaVia
 				
 				if(null != theD)
 				{
-					theResultGO = theD.gameObject;
-					
 					theD.Damage = (int)RandomDamagePropertyValue(theWT, EWeaponDamageProperty.Damage, theMaxScore, theMinScore);
 					// The roll is truncated to int before the bool conversion, so only a roll of
 					// at least 1 (or at most -1) makes the shot explosive.
