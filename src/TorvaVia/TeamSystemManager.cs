@@ -180,9 +180,8 @@ namespace TorvaVia
         {
             if( ! BuffDict.ContainsKey(theEBuff) )
             {
-                // Fixed at 5 slots, so every ECharacterClass value, including Buff, must be below
-                // 5 or indexing throws.
-                BuffDict.Add(theEBuff, new float[5]);
+                // One slot per ECharacterClass value below All, the team-wide Buff slot included.
+                BuffDict.Add(theEBuff, new float[(int)CharacterSystemManager.ECharacterClass.All]);
             }
 
             // Duplicates accumulate: two units each giving 0.1 to the same class give 0.2.
