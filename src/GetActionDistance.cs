@@ -29,17 +29,17 @@ public class GetActionDistance : RAINAction
                 if (null != charPawn)
                 {
                     // Classes without a case keep this 0.5 default, the same value as Warrior.
-                    float disW = 0.5f;
+                    float actionDis = 0.5f;
                     switch (charPawn.CharacterClassEnum)
                     {
-                        case TorvaVia.CharacterSystemManager.ECharacterClass.Warrior: disW = 0.5f; break;
+                        case TorvaVia.CharacterSystemManager.ECharacterClass.Warrior: actionDis = 0.5f; break;
                         // The range is compared with Vector3.Distance in world units, so an Archer
                         // stops once within 3.0.
-                        case TorvaVia.CharacterSystemManager.ECharacterClass.Archer: disW = 3.0f; break;
-                        case TorvaVia.CharacterSystemManager.ECharacterClass.Mage: disW = 2.0f; break;
-                        case TorvaVia.CharacterSystemManager.ECharacterClass.Priest: disW = 1.5f; break;
+                        case TorvaVia.CharacterSystemManager.ECharacterClass.Archer: actionDis = 3.0f; break;
+                        case TorvaVia.CharacterSystemManager.ECharacterClass.Mage: actionDis = 2.0f; break;
+                        case TorvaVia.CharacterSystemManager.ECharacterClass.Priest: actionDis = 1.5f; break;
                     }
-                    ai.WorkingMemory.SetItem<float>("ActionDistance", disW);
+                    ai.WorkingMemory.SetItem<float>("ActionDistance", actionDis);
                     return RAINAction.ActionResult.SUCCESS;
                 }
             }

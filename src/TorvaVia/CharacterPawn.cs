@@ -317,15 +317,15 @@ namespace TorvaVia
         /// <param name="theDamage"></param>
         public void ApplyLifeSteal(float theDamage)
         {
-            float thet = 0;
-            thet = theDamage * (Property.LifeSteal + Game_Common.TeamSystemManager.GetBuffValue(this.gameObject, TeamSystemManager.EBuff.CharacterProperty_LifeSteal))/100;
+            float thehealvalue = 0;
+            thehealvalue = theDamage * (Property.LifeSteal + Game_Common.TeamSystemManager.GetBuffValue(this.gameObject, TeamSystemManager.EBuff.CharacterProperty_LifeSteal))/100;
             // At least 1 HP is always returned, even when the rate is 0 or the damage is tiny; for
             // example 100 damage at 5% gives 5, while 10 damage at 5% gives 1.
-            thet = thet > 1 ? thet : 1;
-            Property.Health += thet;
+            thehealvalue = thehealvalue > 1 ? thehealvalue : 1;
+            Property.Health += thehealvalue;
             Property.Health = Property.Health <= MaxProperty.Health ? Property.Health : MaxProperty.Health;
             if (null != mText)
-                mText.Add(thet.ToString("0"), Color.green, 0);
+                mText.Add(thehealvalue.ToString("0"), Color.green, 0);
         }
 
         /// <summary>
@@ -334,31 +334,31 @@ namespace TorvaVia
         /// <param name="theDamage"></param>
         public void ApplySpellVamp(float theDamage)
         {
-            float thet = 0;
-            thet = theDamage * (Property.SpellVamp + Game_Common.TeamSystemManager.GetBuffValue(this.gameObject, TeamSystemManager.EBuff.CharacterProperty_SpellVamp))/100;
+            float thehealvalue = 0;
+            thehealvalue = theDamage * (Property.SpellVamp + Game_Common.TeamSystemManager.GetBuffValue(this.gameObject, TeamSystemManager.EBuff.CharacterProperty_SpellVamp))/100;
             // The same floor of 1 applies, so every magic hit heals the owner by at least 1.
-            thet = thet > 1 ? thet : 1;
-            Property.Health += thet;
+            thehealvalue = thehealvalue > 1 ? thehealvalue : 1;
+            Property.Health += thehealvalue;
             Property.Health = Property.Health <= MaxProperty.Health ? Property.Health : MaxProperty.Health;
             if (null != mText)
-                mText.Add(thet.ToString("0"), Color.green, 0);
+                mText.Add(thehealvalue.ToString("0"), Color.green, 0);
         }
 
         public void ApplyReturn(float theDamage, GameObject theActionGO)
         {
-            float thet = 0;
+            float thedamagevalue = 0;
             Color theTextColor = Color.yellow;
             CharacterPawn theActionPawn = theActionGO.GetComponent<CharacterPawn>();
-            thet = theDamage * (theActionPawn.Property.Return + Game_Common.TeamSystemManager.GetBuffValue(theActionGO, TeamSystemManager.EBuff.CharacterProperty_Return))/100;
+            thedamagevalue = theDamage * (theActionPawn.Property.Return + Game_Common.TeamSystemManager.GetBuffValue(theActionGO, TeamSystemManager.EBuff.CharacterProperty_Return))/100;
             // At least 1 damage is always reflected, even when the victim has no Return stat.
-            thet = thet > 1 ? thet : 1;
-            Property.Health -= thet;
+            thedamagevalue = thedamagevalue > 1 ? thedamagevalue : 1;
+            Property.Health -= thedamagevalue;
             if ("PlayerTeam" == this.gameObject.tag)
             {
                 theTextColor = Color.red;
             }
             if (null != mText)
-                mText.Add(thet.ToString("0"), theTextColor, 0);
+                mText.Add(thedamagevalue.ToString("0"), theTextColor, 0);
             if (0.0f > Property.Health)
             {
                 // Reflected damage can kill the attacker inside the victim's ApplyDamage, which

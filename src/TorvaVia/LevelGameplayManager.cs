@@ -254,39 +254,39 @@ namespace TorvaVia
 
 
             // Each Room
-            foreach ( Room i in theMap.Rooms )
+            foreach ( Room tRoom in theMap.Rooms )
             {
                 // Index runs across all four kinds into tPosList, which holds 8 slots (two cells ×
                 // four corners). The four room counts must therefore add up to 8 or less.
                 int Index = 0;
-                int RedIndex = 0;
+                int MonsterCellIndex = 0;
 
                 // Pick out the pathCells in this room (We have already had all in this room)
-                MonsterPosList = i.GetCellsInRoom( theMap ).FindAll( r => ( r.type == "Path" ) );
+                MonsterPosList = tRoom.GetCellsInRoom( theMap ).FindAll( r => ( r.type == "Path" ) );
                 // With fewer than 6 path cells, the last two cells are used. For example, 4 cells
                 // gives cells 2 and 3. A room needs at least 2 path cells.
-                RedIndex += MonsterPosList.Count - 2;
+                MonsterCellIndex += MonsterPosList.Count - 2;
 
                 // ...When count >= 6
                 if ( 6 <= MonsterPosList.Count )
                 {
-                    // The max is excluded, so RedIndex falls in 2..Count-2 and RedIndex+1 stays in
-                    // range. For example, Count 6 picks 2, 3 or 4.
-                    RedIndex = Random.Range( 2 , MonsterPosList.Count - 1 );
+                    // The max is excluded, so MonsterCellIndex falls in 2..Count-2 and MonsterCellIndex+1
+                    // stays in range. For example, Count 6 picks 2, 3 or 4.
+                    MonsterCellIndex = Random.Range( 2 , MonsterPosList.Count - 1 );
                 }
 
                 // All PathCell PosList
                 Vector3[ ] tPosList = new Vector3[ ]
                 {
-                          new Vector3(MonsterPosList[RedIndex].address.x , 0.2f , MonsterPosList[RedIndex].y) + tCellPos[0],
-                          new Vector3(MonsterPosList[RedIndex].address.x , 0.2f , MonsterPosList[RedIndex].y) + tCellPos[1],
-                          new Vector3(MonsterPosList[RedIndex].address.x , 0.2f , MonsterPosList[RedIndex].y) + tCellPos[2],
-                          new Vector3(MonsterPosList[RedIndex].address.x , 0.2f , MonsterPosList[RedIndex].y) + tCellPos[3],
+                          new Vector3(MonsterPosList[MonsterCellIndex].address.x , 0.2f , MonsterPosList[MonsterCellIndex].y) + tCellPos[0],
+                          new Vector3(MonsterPosList[MonsterCellIndex].address.x , 0.2f , MonsterPosList[MonsterCellIndex].y) + tCellPos[1],
+                          new Vector3(MonsterPosList[MonsterCellIndex].address.x , 0.2f , MonsterPosList[MonsterCellIndex].y) + tCellPos[2],
+                          new Vector3(MonsterPosList[MonsterCellIndex].address.x , 0.2f , MonsterPosList[MonsterCellIndex].y) + tCellPos[3],
 
-                           new Vector3(MonsterPosList[RedIndex+1].address.x , 0.2f , MonsterPosList[RedIndex+1].y) + tCellPos[0],
-                          new Vector3(MonsterPosList[RedIndex+1].address.x , 0.2f , MonsterPosList[RedIndex+1].y)  + tCellPos[1],
-                          new Vector3(MonsterPosList[RedIndex+1].address.x , 0.2f , MonsterPosList[RedIndex+1].y)  + tCellPos[2],
-                          new Vector3(MonsterPosList[RedIndex+1].address.x , 0.2f , MonsterPosList[RedIndex+1].y)  + tCellPos[3]
+                           new Vector3(MonsterPosList[MonsterCellIndex+1].address.x , 0.2f , MonsterPosList[MonsterCellIndex+1].y) + tCellPos[0],
+                          new Vector3(MonsterPosList[MonsterCellIndex+1].address.x , 0.2f , MonsterPosList[MonsterCellIndex+1].y)  + tCellPos[1],
+                          new Vector3(MonsterPosList[MonsterCellIndex+1].address.x , 0.2f , MonsterPosList[MonsterCellIndex+1].y)  + tCellPos[2],
+                          new Vector3(MonsterPosList[MonsterCellIndex+1].address.x , 0.2f , MonsterPosList[MonsterCellIndex+1].y)  + tCellPos[3]
                 };
 
                 // 4 Kind Of Monster

@@ -102,8 +102,8 @@ namespace TorvaVia
 				int ky = UnityEngine.Random.Range(0,map.size_Y);
 				if (map.cellsOnMap[kx,ky].type.Equals(typeToPlaceOn))
 				{
-					GameObject shelfObjG = Instantiate(MonsterPrafab) as GameObject;
-					shelfObjG.transform.position = new Vector3(map.cellsOnMap[kx,ky].address.x,1,map.cellsOnMap[kx,ky].y);
+					GameObject monsterGO = Instantiate(MonsterPrafab) as GameObject;
+					monsterGO.transform.position = new Vector3(map.cellsOnMap[kx,ky].address.x,1,map.cellsOnMap[kx,ky].y);
 					repeat--;
 				}
 			}

@@ -166,15 +166,15 @@ namespace TorvaVia
         {
             // The target is clamped to 0 .. StageDataArray.Length - 1. On the first page it stays
             // 0 and nothing is redrawn.
-            int theTargetLevelIndex = CurrentUIStageIndex - 1;
+            int theTargetStageIndex = CurrentUIStageIndex - 1;
 
-            theTargetLevelIndex = (theTargetLevelIndex > 0 ? theTargetLevelIndex : 0);
+            theTargetStageIndex = (theTargetStageIndex > 0 ? theTargetStageIndex : 0);
 
-            theTargetLevelIndex = (theTargetLevelIndex < (Game_Common.DataManager.StageDataArray.Length - 1) ? theTargetLevelIndex : (Game_Common.DataManager.StageDataArray.Length - 1));
+            theTargetStageIndex = (theTargetStageIndex < (Game_Common.DataManager.StageDataArray.Length - 1) ? theTargetStageIndex : (Game_Common.DataManager.StageDataArray.Length - 1));
 
-            if (theTargetLevelIndex != CurrentUIStageIndex)
+            if (theTargetStageIndex != CurrentUIStageIndex)
             {
-                UpdateLevelPanel(theTargetLevelIndex);
+                UpdateLevelPanel(theTargetStageIndex);
             }
         }
 
@@ -182,15 +182,15 @@ namespace TorvaVia
         {
             // Same clamp as the left button. On the last page the target equals the current page,
             // so nothing changes.
-            int theTargetLevelIndex = CurrentUIStageIndex + 1;
+            int theTargetStageIndex = CurrentUIStageIndex + 1;
 
-            theTargetLevelIndex = (theTargetLevelIndex > 0 ? theTargetLevelIndex : 0);
+            theTargetStageIndex = (theTargetStageIndex > 0 ? theTargetStageIndex : 0);
 
-            theTargetLevelIndex = (theTargetLevelIndex < (Game_Common.DataManager.StageDataArray.Length - 1) ? theTargetLevelIndex : (Game_Common.DataManager.StageDataArray.Length - 1));
+            theTargetStageIndex = (theTargetStageIndex < (Game_Common.DataManager.StageDataArray.Length - 1) ? theTargetStageIndex : (Game_Common.DataManager.StageDataArray.Length - 1));
 
-            if (theTargetLevelIndex != CurrentUIStageIndex)
+            if (theTargetStageIndex != CurrentUIStageIndex)
             {
-                UpdateLevelPanel(theTargetLevelIndex);
+                UpdateLevelPanel(theTargetStageIndex);
             }
         }
         #endregion
