@@ -130,7 +130,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job14_LevelStart_DungeonTeamBesideEntranceAndMonstersOfTheLevel()
+        public void LevelStart_DungeonTeamBesideEntranceAndMonstersOfTheLevel()
         {
             StartLevel();
             DataManager.LevelData theLevel = Game_Common.StageLevelsSystemManager.GetSelectedLevelData();
@@ -159,7 +159,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job14_AnEmptyThirdSlotLeavesTwoPawnsAndTheLevelPlays()
+        public void AnEmptyThirdSlotLeavesTwoPawnsAndTheLevelPlays()
         {
             StartLevel(2);
             Assert.NotNull(GM.PlayerTeam[1]);
@@ -173,7 +173,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job15_ArrowKeysMoveTheLeader_ExitWins()
+        public void ArrowKeysMoveTheLeader_ExitWins()
         {
             StartLevel();
             Transform theLeader = GM.PlayerTeam[0].transform;
@@ -191,7 +191,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job16_TeammateGoesForAnEnemyAndHits_FollowsTheLeaderWithout_BumpFlag()
+        public void TeammateGoesForAnEnemyAndHits_FollowsTheLeaderWithout_BumpFlag()
         {
             StartLevel();
             GameObject theW = GM.PlayerTeam[2];
@@ -224,7 +224,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job17_MonsterTargetsTheTeamTagWithinItsRadiusAndAttacks()
+        public void MonsterTargetsTheTeamTagWithinItsRadiusAndAttacks()
         {
             StartLevel();
             GameObject theM = GM.MonsterGOList[GM.MonsterGOList.Count - 1];
@@ -244,7 +244,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job18_HitsHurtByKind_HUDNumbers_DeathOnlyBelowZero()
+        public void HitsHurtByKind_HUDNumbers_DeathOnlyBelowZero()
         {
             StartLevel();
             CharacterPawn theM = Pawn(GM.MonsterGOList[0]);
@@ -270,7 +270,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job19_HPRegenEachSecond_HPBarFill()
+        public void HPRegenEachSecond_HPBarFill()
         {
             StartLevel();
             GM.MonsterGOList.ForEach(m => m.SetActive(false));
@@ -296,7 +296,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job20_MonsterDeathDropsCoinEffectAndGivesCoins()
+        public void MonsterDeathDropsCoinEffectAndGivesCoins()
         {
             StartLevel();
             DataManager.LevelData theLevel = Game_Common.StageLevelsSystemManager.GetSelectedLevelData();
@@ -317,7 +317,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job21_LeaderDeath_ReviveForGemsAtRisingPrice_TooFewPulses_GiveUpFailsToMain()
+        public void LeaderDeath_ReviveForGemsAtRisingPrice_TooFewPulses_GiveUpFailsToMain()
         {
             StartLevel();
             string theGem = QYStoreAssets.GEM_CURRENCY.ItemId;
@@ -350,7 +350,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job22_SuccessAllDead_TwoDrawsRewardUnlockAwardShown_OKOpensDraw()
+        public void SuccessAllDead_TwoDrawsRewardUnlockAwardShown_OKOpensDraw()
         {
             StartLevel();
             Assert.False(Game_Common.StageLevelsSystemManager.IfLevelUnLock(0, 1, DataManager.ELevelDifficulty.Easy));
@@ -370,7 +370,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job23_DrawEachButtonOnce_UnitInBagAndShown_OKCloses_LastReturnsToMain()
+        public void DrawEachButtonOnce_UnitInBagAndShown_OKCloses_LastReturnsToMain()
         {
             StartLevel();
             KillAllMonsters();
@@ -399,7 +399,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job24_GameplayBarFollowsCoinAndGemBalances()
+        public void GameplayBarFollowsCoinAndGemBalances()
         {
             StartLevel();
             Assert.Contains("label: UI Root/PlayerBar/UILabel_Coin: 0", Screen());
@@ -413,7 +413,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job25_EscapeReturnsToMainScene()
+        public void EscapeReturnsToMainScene()
         {
             StartLevel();
             Run("key Escape", "frames 2");

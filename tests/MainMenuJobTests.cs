@@ -48,7 +48,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job01_StartWakesManagersOpensStoreKeepsItselfAndLoadsMainScene()
+        public void StartWakesManagersOpensStoreKeepsItselfAndLoadsMainScene()
         {
             StartGame();
 
@@ -69,7 +69,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job02_ClearDeletesEveryKeySoTheNextStartIsAFirstRun()
+        public void ClearDeletesEveryKeySoTheNextStartIsAFirstRun()
         {
             StartWithUnits(1);
             StoreInventory.GiveItem(QYStoreAssets.COIN_CURRENCY.ItemId, 500);
@@ -87,7 +87,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job03_LevelButtonAndStageClickOpenLevelsOnlyFromEntry_BlurOffWhileEntryShows()
+        public void LevelButtonAndStageClickOpenLevelsOnlyFromEntry_BlurOffWhileEntryShows()
         {
             StartGame();
             BlurEffect theBlur = Find("Main Camera").GetComponent<BlurEffect>();
@@ -108,7 +108,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job04_LevelPanelPagesPoints_OpenPointSavesAndLoadsLevel_LockedDoesNothing()
+        public void LevelPanelPagesPoints_OpenPointSavesAndLoadsLevel_LockedDoesNothing()
         {
             StartGame();
             ServicePlayerData.UnLockLevel(0, 2, DataManager.ELevelDifficulty.Easy);
@@ -140,7 +140,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job04_TheLastPointOfAPageShowsClearedOnceTheNextStageOpens()
+        public void TheLastPointOfAPageShowsClearedOnceTheNextStageOpens()
         {
             StartGame();
             ServicePlayerData.UnLockLevel(0, 8, DataManager.ELevelDifficulty.Easy);
@@ -162,7 +162,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job05_TeamPanelShowsMembers_FilledSlotOpensPageWithChange_EmptyOpensChangeList()
+        public void TeamPanelShowsMembers_FilledSlotOpensPageWithChange_EmptyOpensChangeList()
         {
             StartWithUnits(2);
             long theID = Db.LoadTeamUnitID(2);
@@ -190,7 +190,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job06_ChangeListPutsUnitInChosenSlotAndReturns_ClickOpensUnitPage()
+        public void ChangeListPutsUnitInChosenSlotAndReturns_ClickOpensUnitPage()
         {
             StartWithUnits(2);
             Run("click " + Bar + "UIBtn_PlayerTeam", "click UI Root/Panel_PlayerTeam/Slot_2");
@@ -212,7 +212,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job07_BagSellGivesCoinsAndRemovesUnit_RefusedForTeammate_ClickOpensPage()
+        public void BagSellGivesCoinsAndRemovesUnit_RefusedForTeammate_ClickOpensPage()
         {
             StartWithUnits(3);
             long theMate = Db.LoadTeamUnitID(1);
@@ -241,7 +241,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job08_UnitPageShowsDetails_UpgradeSpendsCoins_MaxAtTheCap()
+        public void UnitPageShowsDetails_UpgradeSpendsCoins_MaxAtTheCap()
         {
             StartWithUnits(1);
             long theID = Db.LoadTeamUnitID(1);
@@ -271,7 +271,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job09_PlayerBarFollowsBalances_BackReturnsToParent_TeamBagAndFreeMoney()
+        public void PlayerBarFollowsBalances_BackReturnsToParent_TeamBagAndFreeMoney()
         {
             StartGame();
             StoreInventory.GiveItem(QYStoreAssets.COIN_CURRENCY.ItemId, 250);
@@ -295,7 +295,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job10_InfoPopupShowsItemSpritesAndCounts_ClosedWithOK()
+        public void InfoPopupShowsItemSpritesAndCounts_ClosedWithOK()
         {
             StartGame();
             UIGO_MainScene_Manager.instance.OpenInfo("You get:", new[] { new KeyValuePair<int, int>(1, 150), new KeyValuePair<int, int>(2, 5) });
@@ -320,7 +320,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job11_TestButtonsAddLevelOneUnitAndOpenPanels()
+        public void TestButtonsAddLevelOneUnitAndOpenPanels()
         {
             StartWithUnits(1);
             Assert.Equal(1, Db.GetVaildBagUnitCount());
@@ -337,7 +337,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job12_QKeyGivesThousandCoins()
+        public void QKeyGivesThousandCoins()
         {
             StartGame();
             Run("key Q", "frames 3");
@@ -346,7 +346,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job13_WheelTurnsBySpeedTimesDeltaRadiansAroundForwardEachFrame()
+        public void WheelTurnsBySpeedTimesDeltaRadiansAroundForwardEachFrame()
         {
             StartGame();
             SpinWheel theWheel = Find("Wheel").GetComponent<SpinWheel>();

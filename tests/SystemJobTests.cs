@@ -15,7 +15,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job26_UnitGeneration_LookPropertiesBuffsAndWeaponInScoreWindow()
+        public void UnitGeneration_LookPropertiesBuffsAndWeaponInScoreWindow()
         {
             StartGame();
             GameObject theUnit = Game_Common.TeamSystemManager.GenerateTeamUnit(CharacterSystemManager.ECharacterClass.Archer,
@@ -56,7 +56,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job27_UnitStorage_BagUnitRebuiltTheSameFromDatabase()
+        public void UnitStorage_BagUnitRebuiltTheSameFromDatabase()
         {
             StartGame();
             GameObject theUnit = Game_Common.TeamSystemManager.GenerateTeamUnit(CharacterSystemManager.ECharacterClass.Mage,
@@ -93,7 +93,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job28_TeamBuffs_SumPerClassPlusTeamWideSlot_OnlyForTeam()
+        public void TeamBuffs_SumPerClassPlusTeamWideSlot_OnlyForTeam()
         {
             StartGame();
             TeamSystemManager theTSM = Game_Common.TeamSystemManager;
@@ -119,7 +119,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job29_Progress_FirstRunSelectionAndNextLevelUnlock()
+        public void Progress_FirstRunSelectionAndNextLevelUnlock()
         {
             StartGame();
             StageLevelsSystemManager theSLSM = Game_Common.StageLevelsSystemManager;
@@ -140,7 +140,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job30_Rewards_ObtainRewardGrantsNestedItemsAndShowsThem()
+        public void Rewards_ObtainRewardGrantsNestedItemsAndShowsThem()
         {
             StartGame();
             int theCoins = StoreInventory.GetItemBalance(QYStoreAssets.COIN_CURRENCY.ItemId);
@@ -155,7 +155,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job31_DungeonDecoration_NoiseAndPropsOnPathAndWallTiles()
+        public void DungeonDecoration_NoiseAndPropsOnPathAndWallTiles()
         {
             Load("Test");
             Run("frames 1");

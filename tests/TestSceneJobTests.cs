@@ -7,7 +7,7 @@ namespace TorvaVia.Tests
     public class TestSceneJobTests : GameTest
     {
         [Fact]
-        public void Job32_TestDungeon_RandomTeamWithControllerAndCamera_TenMonstersOnPaths()
+        public void TestDungeon_RandomTeamWithControllerAndCamera_TenMonstersOnPaths()
         {
             Load("Test");
             Run("frames 1");
@@ -43,7 +43,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job33_UKeySwapsTheTestCharactersWeapon()
+        public void UKeySwapsTheTestCharactersWeapon()
         {
             Load("Test");
             Run("frames 1");
@@ -56,7 +56,7 @@ namespace TorvaVia.Tests
         }
 
         [Fact]
-        public void Job34_PrefabValueRaisedOnceAndShownInAGUIBox()
+        public void PrefabValueRaisedOnceAndShownInAGUIBox()
         {
             Load("Test");
             SavePrefabFile thePrefab = Find("prefabSaveTest").GetComponent<prefabSaveTest>().Prefab.GetComponent<SavePrefabFile>();
