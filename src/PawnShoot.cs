@@ -30,9 +30,9 @@ public class PawnShoot : RAINAction
                 {
                     // Atan2(dx, dz) measures yaw from +Z toward +X. A target at dx = 1, dz = 1
                     // gives 0.785 rad, which is 45 degrees.
-                    float rotZ = (Mathf.Atan2(actionTargetGO.transform.position.x - ai.Body.transform.position.x, actionTargetGO.transform.position.z - ai.Body.transform.position.z));
+                    float rotY = Mathf.Atan2(actionTargetGO.transform.position.x - ai.Body.transform.position.x, actionTargetGO.transform.position.z - ai.Body.transform.position.z);
                     // Only yaw is set, so height differences to the target do not tilt the pawn.
-                    ai.Kinematic.Orientation = new Vector3(0, Mathf.Rad2Deg * rotZ, 0);
+                    ai.Kinematic.Orientation = new Vector3(0, Mathf.Rad2Deg * rotY, 0);
 
                     ai.Body.GetComponent<TorvaVia.PawnWeapon>().Action();
                     return RAINAction.ActionResult.SUCCESS;

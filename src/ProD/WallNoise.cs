@@ -12,8 +12,8 @@ namespace ProD
     {
         public GameObject[ ] PropsArray;
 
-        float minZ = 0.438f;
-        float maxZ = 0.55f;
+        float minY = 0.438f;
+        float maxY = 0.55f;
 
         // Resource
         string NoiseGOPathStr = "/Cells/Wall/NoiseTopGO";
@@ -52,11 +52,10 @@ namespace ProD
                 // The rotation is reset, so the pieces follow the wall's own orientation.
                 tNoiseGO.transform.localEulerAngles = Vector3.zero;
 
-                // Here minZ and maxZ bound y, from 0.438 to 0.55, which puts the noise at or above
-                // the wall top of 0.438.
+                // y runs from 0.438 to 0.55, which puts the noise at or above the wall top of 0.438.
                 tNoiseGO.transform.localPosition = new Vector3(
                     -0.375f + i * 0.25f ,
-                    Random.Range( minZ , maxZ ) ,
+                    Random.Range( minY , maxY ) ,
                     0.125f
                     );
 
