@@ -270,8 +270,8 @@ namespace TorvaVia
                 // ...When count >= 6
                 if ( 6 <= MonsterPosList.Count )
                 {
-                    // The max is excluded, so MonsterCellIndex falls in 2..Count-2 and MonsterCellIndex+1
-                    // stays in range. For example, Count 6 picks 2, 3 or 4.
+                    // The max is excluded, so MonsterCellIndex falls in 2..Count-2 and
+                    // MonsterCellIndex+1 stays in range. For example, Count 6 picks 2, 3 or 4.
                     MonsterCellIndex = Random.Range( 2 , MonsterPosList.Count - 1 );
                 }
 
